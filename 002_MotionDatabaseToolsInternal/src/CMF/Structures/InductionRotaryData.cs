@@ -1,0 +1,40 @@
+using System;
+
+namespace MotionDatabaseTools.Internal.CMF.Structures
+{
+    // Handles parsing to the CMF format
+    // Note that this structure is designed to support parsing in a copypasta way to the native code
+    internal class InductionRotaryData
+    {
+        // 00
+        public Int16 PolesPerRev { get; set; }
+        // 01
+        public Double Inertia { get; set; }
+        // 02
+        public Double MaxVelocity { get; set; }
+        // 03
+        public Double Acceleration { get; set; }
+        // 04
+        public Double RatedVelocity { get; set; }
+        // 05
+        public Int32 DampCoefficient { get; set; }
+        // 06
+        public Double Frequency { get; set; }
+        // 07
+        public Double FluxCurrent { get; set; }
+        // 08
+        public Double StatorResistance { get; set; }
+        // 09
+        public Double StatorLeakageReactance { get; set; }
+        // 10
+        public Double MagnetizationReactance { get; set; }
+        // 11
+        public Double RotorResistance { get; set; }
+        // 12
+        public Double RotorLeakageReactance { get; set; }
+        // 13
+        public Double RatedTorque { get; set; }
+        // 14
+        public Double TorqueConstant { get; set; }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using MotionDatabaseTools.Internal.CMF.Attributes;
+using MotionDatabaseTools.Internal.Utilities.Attributes;
+
+namespace MotionDatabaseTools.Internal.CMF.Structures
+{
+    // Handles parsing to the CMF format
+    // Note that this structure is designed to support parsing in a copypasta way to the native code
+    internal class PMLinearMoverData
+    {
+        //00
+        public Double PolePitch { get; set; }
+        //01
+        public Double MovingMass { get; set; }
+        //02
+        public Double FluxSaturation1 { get; set; }
+        //03
+        public Double FluxSaturation2 { get; set; }
+        //04
+        public Double FluxSaturation3 { get; set; }
+        //05
+        public Double FluxSaturation4 { get; set; }
+        //06
+        public Double FluxSaturation5 { get; set; }
+        //07
+        public Double FluxSaturation6 { get; set; }
+        //08
+        public Double FluxSaturation7 { get; set; }
+        //09
+        public Double FluxSaturation8 { get; set; }
+        //10
+        public Double RatedForce { get; set; }
+        //11
+        public Double ForceConstant { get; set; }
+        //12
+        public Double VoltageConstant { get; set; }
+        //13
+        public Double RatedVelocity { get; set; }
+        //14
+        public Double MaxVelocity { get; set; }
+        //15
+        public Int32 DampCoefficient { get; set; }
+        //16
+        public Double Acceleration { get; set; }
+        //17
+        public Double CenterOfMassOffset { get; set; }
+        //18
+        public Double TrackMoverLength { get; set; }
+        //19
+        [CMFConvertFunction(CMFConverter.CompatibleMotorIds)]
+        [ConverterSkipProperty]
+        public List<Int32> CompatibleSectionMtrIds { get; set; } = new List<Int32>();
+    }
+}

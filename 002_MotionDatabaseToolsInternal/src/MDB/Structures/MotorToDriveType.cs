@@ -1,0 +1,16 @@
+namespace MotionDatabaseTools.Internal.MDB.Structures
+{
+	/// <summary>
+	/// Link row that pairs a motor with a drive type and a firmware revision.
+	/// </summary>
+	class MotorToDriveType
+	{
+		public int MotorID { get; set; }
+
+		public int DriveTypeID { get; set; }
+
+		public int FirmwareMajorRev { get; set; }
+
+		public int FirmwareMinorRev { get; set; }
+	}
+}
