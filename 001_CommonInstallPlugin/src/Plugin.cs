@@ -1,22 +1,22 @@
-using IRockwellSetup;
+using IFenlevioSetup;
 using System.Windows;
 
 namespace CommonInstallPlugin
 {
     public class Plugin
 	{
-        public static IRockwellSetupStage PluginStage;
-        public static IRockwellSetupCallback PluginCallback;
-        public static IRockwellSetupProduct PluginProduct;
+        public static IFenlevioSetupStage PluginStage;
+        public static IFenlevioSetupCallback PluginCallback;
+        public static IFenlevioSetupProduct PluginProduct;
         /// <summary>
         /// 3010 is the Windows code for success with a reboot required; an installer result equal
         /// to it triggers the immediate restart below.
         /// </summary>
         public const int ERROR_SUCCESS_REBOOT_REQUIRED = 3010;
 
-            public bool PerformRockwellSetupAction(IRockwellSetupStage pStage
-                                                 , IRockwellSetupCallback pCallback
-                                                 , IRockwellSetupProduct pProduct)
+            public bool PerformFenlevioSetupAction(IFenlevioSetupStage pStage
+                                                 , IFenlevioSetupCallback pCallback
+                                                 , IFenlevioSetupProduct pProduct)
           {                
             // Stored in static fields so WriteToLog can reach the callback; these must be set
             // before any logging call.
@@ -31,7 +31,7 @@ namespace CommonInstallPlugin
                 if(ERROR_SUCCESS_REBOOT_REQUIRED == result)
                 {
                     WriteToLog("Set an immediately restart.");
-                    pCallback.SetComplete(RockwellPluginEndState.rockPluginEndState_SuccessRestartRequired_ImmediateReboot, "", "");
+                    pCallback.SetComplete(FenlevioPluginEndState.fenlevioPluginEndState_SuccessRestartRequired_ImmediateReboot, "", "");
                 }
                 WriteToLog("PostInstall stage ends.");
             }
