@@ -122,7 +122,7 @@ namespace MotionDatabaseTools.Internal.MDB
 					// GetOneOrLessWhereFindByNameMatches allows zero or one match, so two existing
 					// families with the same name throw rather than picking one.
 					MotorFamily matchingMotorFamily = MDBObjectGetter.GetOneOrLessWhereFindByNameMatches(
-						motorFamily, DatabaseInfo.MajorRev, Database).Cast<MotorFamily>();
+						motorFamily, DatabaseInfo.MajorRev, Database)?.Cast<MotorFamily>();
 					if (matchingMotorFamily != null)
 					{
 						List<MotorFamilyToDriveType> motorFamilyToDriveTypesInDatabase =

@@ -136,7 +136,7 @@ namespace MotionDatabaseTools.Internal.MDB
         {
             List<SectionMotorToMoverMotor> outSectionMotorToMoverMotors = new List<SectionMotorToMoverMotor>();
 
-            bool isMover = motor.Motor.MotorTypeID == (uint)MotorTypeEnum.LinearTrackMover;
+            bool isMover = motor.Motor.MotorTypeID == (uint)MotorTypeEnum.LINEAR_TRACK_MOVER;
 
             // Both Section and Mover compatibility uses the SectionMotorToMoverMotor Table, 
             foreach (SectionMotorToMoverMotor sectionMoverMotorEntry in motor.SectionMotorToMoverMotors)
@@ -180,7 +180,7 @@ namespace MotionDatabaseTools.Internal.MDB
             if (MotorType.IsTrackBased((MotorTypeEnum)motor.MotorTypeID))
             {
                 string searchField;
-                searchField = motor.MotorTypeID == (int)MotorTypeEnum.LinearTrackMover ?
+                searchField = motor.MotorTypeID == (int)MotorTypeEnum.LINEAR_TRACK_MOVER ?
                                 nameof(SectionMotorToMoverMotor.MoverMotorID) :
                                 nameof(SectionMotorToMoverMotor.SectionMotorID);
 

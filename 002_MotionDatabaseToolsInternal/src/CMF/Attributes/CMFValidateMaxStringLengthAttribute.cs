@@ -2,6 +2,9 @@ using System;
 
 namespace MotionDatabaseTools.Internal.CMF.Attributes
 {
+    /// <summary>
+    /// Attribute indicating specialized validation for the maximum length of a string.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Property, Inherited = true, AllowMultiple = false)]
     internal sealed class CMFValidateMaxStringLengthAttribute : Attribute
     {
@@ -16,11 +19,18 @@ namespace MotionDatabaseTools.Internal.CMF.Attributes
         /// </summary>
         public CMFValidateMaxStringLengthAttribute() { }
 
+        /// <summary>
+        /// Creates this class specifying the maximum length to use.
+        /// </summary>
         public CMFValidateMaxStringLengthAttribute(UInt16 maxSizeOfFieldLength)
         {
             maxSizeOfFieldLength_ = maxSizeOfFieldLength;
         }
 
+        /// <summary>
+        /// Checks that the provided value is not greater than the maximum length.
+        /// </summary>
+        /// <param name="objValue">The value which will be checked. Only a string is checked.</param>
         public Boolean IsLengthValid(Object objValue)
         {
             var valueStr = objValue as String;

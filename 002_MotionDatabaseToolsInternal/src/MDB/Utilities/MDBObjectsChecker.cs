@@ -12,7 +12,7 @@ namespace MotionDatabaseTools.Internal.MDB.Utilities
 		/// Returns true only when a VersionRange attribute exists and the version falls outside it.
 		/// A property with no attribute returns false.
 		/// </summary>
-		public static bool IsPropertyForDatabaseVersion(ICustomAttributeProvider attributeProvider, uint dbVersion)
+		public static bool IsPropertyForDatabaseVersion(this ICustomAttributeProvider attributeProvider, uint dbVersion)
 		{
 			var attribute = AttributeHelpers.GetAttributeOrNull<VersionRangeAttribute>(attributeProvider);
 			return attribute != null && !attribute.IsVersionInRange(dbVersion);
@@ -21,12 +21,12 @@ namespace MotionDatabaseTools.Internal.MDB.Utilities
 		/// <summary>
 		/// An object with no VersionRange attribute applies to every database version.
 		/// </summary>
-		public static bool IsObjectForDatabaseVersion(ICustomAttributeProvider attributeProvider, uint dbVersion)
+		public static bool IsObjectForDatabaseVersion(this ICustomAttributeProvider attributeProvider, uint dbVersion)
 		{
 			var attribute = AttributeHelpers.GetAttributeOrNull<VersionRangeAttribute>(attributeProvider);
 			return attribute == null || attribute.IsVersionInRange(dbVersion);
 		}
 
-		public static bool IsPropertySkipped(ICustomAttributeProvider attributeProvider) => AttributeHelpers.GetAttributeOrNull<MDBSkipValueOnInsertAttribute>(attributeProvider) != null;
+		public static bool IsPropertySkipped(this ICustomAttributeProvider attributeProvider) => AttributeHelpers.GetAttributeOrNull<MDBSkipValueOnInsertAttribute>(attributeProvider) != null;
 	}
 }
