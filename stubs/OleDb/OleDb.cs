@@ -62,22 +62,11 @@ namespace System.Data.OleDb
     /// </summary>
     internal class JetCommand : SqliteCommand
     {
+        // ExecuteNonQuery and ExecuteScalar run through this reader too.
         public override SqliteDataReader ExecuteReader(CommandBehavior behavior)
         {
             Translate();
             return base.ExecuteReader(behavior);
-        }
-
-        public override int ExecuteNonQuery()
-        {
-            Translate();
-            return base.ExecuteNonQuery();
-        }
-
-        public override object ExecuteScalar()
-        {
-            Translate();
-            return base.ExecuteScalar();
         }
 
         private void Translate()
