@@ -77,6 +77,27 @@ namespace MotionDatabaseTools.Tests
         }
 
         [Fact]
+        public void ImportLinksEachFamilyToItsDrivesAndAReplacedMotorToItsNewLinks()
+        {
+            using (TestDatabase database = new TestDatabase())
+            {
+                // The track family links the drive type that the rotary family links too.
+                Import(TestDatabase.Sample.Replace("DriveTypeIds=\"9\"", "DriveTypeIds=\"5\""));
+                Assert.Equal(3, database.Count("MotorFamilyToDriveType"));
+
+                // The replaced rotary motor lists a new drive and a new family before the ones it has.
+                Import(TestDatabase.Sample.Replace("MotorFamilies=\"Example Rotary\" MotorFamilyId=\"100\" DriveTypeIds=\"5,7\" DriveFwMajorRevs=\"1,2\" DriveFwMinorRevs=\"0,1\"",
+                    "MotorFamilies=\"New Family,Example Rotary\" MotorFamilyId=\"102,100\" DriveTypeIds=\"8,5,7\" DriveFwMajorRevs=\"1,1,2\" DriveFwMinorRevs=\"0,0,1\""),
+                    catalogNumber => catalogNumber == "EX-ROT-100");
+
+                Assert.Equal(3L, database.Query("SELECT COUNT(*) FROM MotorToDriveType l JOIN Motor m ON m.ID = l.MotorID WHERE m.CatalogNumber = $catalogNumber", "EX-ROT-100"));
+                Assert.Equal(2L, database.Query("SELECT COUNT(*) FROM MotorToMotorFamily l JOIN Motor m ON m.ID = l.MotorID WHERE m.CatalogNumber = $catalogNumber", "EX-ROT-100"));
+                // The new family links all three drives and the rotary family gains the new one.
+                Assert.Equal(7, database.Count("MotorFamilyToDriveType"));
+            }
+        }
+
+        [Fact]
         public void ExportWritesTheNonStandardMotorsAsCmfThatImportsAgain()
         {
             string exported;

@@ -130,15 +130,16 @@ namespace MotionDatabaseTools.Internal.MDB
 							typeof(MotorFamilyToDriveType), nameof(MotorFamilyToDriveType.MotorFamilyID),
 							matchingMotorFamily.ID, DatabaseInfo.MajorRev, Database).CastContents<MotorFamilyToDriveType>();
 
-						// Family-to-drive links whose drive type already exists for the matched
-						// family are dropped so they are not inserted twice. Removal inside the
-						// loop is why the index counts down.
+						// The matched family's links whose drive type already exists for it are
+						// dropped so they are not inserted twice. Removal inside the loop is why
+						// the index counts down.
 						for (int motorFamilyToDriveType = motorContainer.MotorFamilyToDriveTypes.Count - 1;
 							motorFamilyToDriveType >= 0; motorFamilyToDriveType--)
 						{
 							foreach (MotorFamilyToDriveType motorFamilyToDriveTypeInDatabase in motorFamilyToDriveTypesInDatabase)
 							{
-								if (motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveType].DriveTypeID ==
+								if (motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveType].MotorFamilyID == motorFamily.ID &&
+									motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveType].DriveTypeID ==
 									motorFamilyToDriveTypeInDatabase.DriveTypeID)
 								{
 									motorContainer.MotorFamilyToDriveTypes.RemoveAt(motorFamilyToDriveType);
@@ -188,11 +189,11 @@ namespace MotionDatabaseTools.Internal.MDB
 					// Every local link is restamped with the adopted motor ID, and a link matching
 					// an existing row on drive type and both firmware revisions is removed. The
 					// break means one existing row cancels at most one local link.
+					motorContainer.MotorToDriveTypes.ForEach(motorToDriveType => motorToDriveType.MotorID = motorContainer.Motor.ID);
 					foreach (MotorToDriveType motorToDriveTypeInDatabase in motorToDriveTypesInDatabase)
 					{
 						for (int index = motorContainer.MotorToDriveTypes.Count - 1; index >= 0; index--)
 						{
-							motorContainer.MotorToDriveTypes[index].MotorID = motorContainer.Motor.ID;
 							if (motorToDriveTypeInDatabase.DriveTypeID == motorContainer.MotorToDriveTypes[index].DriveTypeID &&
 								motorToDriveTypeInDatabase.FirmwareMajorRev == motorContainer.MotorToDriveTypes[index].FirmwareMajorRev &&
 								motorToDriveTypeInDatabase.FirmwareMinorRev == motorContainer.MotorToDriveTypes[index].FirmwareMinorRev)
@@ -210,11 +211,11 @@ namespace MotionDatabaseTools.Internal.MDB
 
 					// Same rule for family links: a link whose family already belongs to this
 					// motor is dropped, along with the family itself so it is not inserted again.
+					motorContainer.MotorToMotorFamilies.ForEach(motorToMotorFamily => motorToMotorFamily.MotorID = motorContainer.Motor.ID);
 					foreach (MotorToMotorFamily motorToMotorFamilyInDatabase in motorToMotorFamiliesInDatabase)
 					{
 						for (int index = motorContainer.MotorToMotorFamilies.Count - 1; index >= 0; index--)
 						{
-							motorContainer.MotorToMotorFamilies[index].MotorID = motorContainer.Motor.ID;
 							if (motorToMotorFamilyInDatabase.MotorFamilyID == motorContainer.MotorToMotorFamilies[index].MotorFamilyID)
 							{
 								motorContainer.MotorToMotorFamilies.RemoveAt(index);

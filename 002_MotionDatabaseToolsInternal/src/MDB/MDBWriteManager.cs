@@ -79,13 +79,13 @@ namespace MotionDatabaseTools.Internal.MDB
                 // Walks backwards so RemoveAt does not shift entries not yet checked.
                 for (int i = motorFamilyToDriveTypes.Count - 1; i >= 0; i--)
                 {
-                    // Drops any family-to-drive row whose DriveTypeID already appears in the
-                    // table, whatever its family.
+                    // Drops a family-to-drive row whose family already links its DriveTypeID in
+                    // the table.
                     if (MDBObjectGetter.GetWhereFieldIsValue(typeof(MotorFamilyToDriveType),
                                                         nameof(MotorFamilyToDriveType.DriveTypeID),
                                                         motorFamilyToDriveTypes[i].DriveTypeID,
                                                         major,
-                                                        Database).CastContents<MotorFamilyToDriveType>().Count != 0)
+                                                        Database).CastContents<MotorFamilyToDriveType>().Exists(x => x.MotorFamilyID == motorFamilyToDriveTypes[i].MotorFamilyID))
                     {
                         motorFamilyToDriveTypes.RemoveAt(i);
                     }
