@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -106,10 +107,21 @@ namespace MotionDatabaseTools.Tests
                 Assert.Equal(string.Empty, MotionDatabaseToolsFactory.GetExporter().Export());
 
                 Import(TestDatabase.Sample.Replace("MotorFamilies=\"Example Rotary\"", "MotorFamilies=\"Standard\""));
-                exported = MotionDatabaseToolsFactory.GetExporter().Export();
+                // Numbers are written with a point on a machine whose decimal separator is a comma.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    exported = MotionDatabaseToolsFactory.GetExporter().Export();
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
             }
 
             Assert.DoesNotContain("EX-ROT-100", exported);
+            Assert.Contains("RatedCurrent=\"2.5\"", exported);
             using (TestDatabase database = new TestDatabase())
             {
                 Assert.Empty(Import(exported));

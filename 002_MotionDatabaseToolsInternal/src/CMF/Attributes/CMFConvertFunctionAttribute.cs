@@ -2,6 +2,7 @@ using MotionDatabaseTools.Internal.Exceptions;
 using MotionDatabaseTools.Internal.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using ValueMapping = System.Collections.Generic.Dictionary<string, object>;
@@ -134,9 +135,8 @@ namespace MotionDatabaseTools.Internal.CMF.Attributes
 
             try
             {
-                // ChangeType parses with the current culture, so a value like "1.5" can fail or
-                // change meaning on a machine whose decimal separator is a comma.
-                return Convert.ChangeType(value, type);
+                // Parsed in the invariant culture, so "1.5" reads the same on every machine.
+                return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             }
             catch(Exception)
             {
@@ -147,14 +147,14 @@ namespace MotionDatabaseTools.Internal.CMF.Attributes
         }
         private static string WriteAny(object value)
         {
-            return value.ToString();
+            return ((IConvertible)value).ToString(CultureInfo.InvariantCulture);
         }
         private static string WriteDouble(object value)
         {
             var doubleVal = (Double)value;
             // At most 13 fractional digits with at least one, so 2 writes "2.0" and 0.000031
             // writes "0.000031" rather than in exponent form.
-            return doubleVal.ToString("0.0############");//Truncate to avoid rounding errors consistent with "0.000031"
+            return doubleVal.ToString("0.0############", CultureInfo.InvariantCulture);//Truncate to avoid rounding errors consistent with "0.000031"
         }
         private static string WriteBool(object value)
         {
