@@ -103,6 +103,12 @@ namespace MotionDatabaseTools.Tests
             Assert.Equal(new[] { 1, 5 }, container.MotorToMotorFamilies.Select(link => link.MotorFamilyID));
             Assert.Equal(new[] { (5, 5, 1, 0), (5, 7, 2, 1) }, container.MotorFamilyToDriveTypes.Select(link => (link.MotorFamilyID, link.DriveTypeID, link.FirmwareMajorRev, link.FirmwareMinorRev)));
             Assert.Equal(new[] { (5, 1, 0), (7, 2, 1) }, container.MotorToDriveTypes.Select(link => (link.DriveTypeID, link.FirmwareMajorRev, link.FirmwareMinorRev)));
+
+            // Empty lists, as written for a motor with no families or drives, give no rows.
+            motor.BasicData.MotorFamilies = motor.BasicData.MotorFamilyId = motor.BasicData.DriveTypeIds = "";
+            container = Internal.FormatConverter.FormatConverter.ConvertTo(new List<Motor> { motor }).Single();
+            Assert.Empty(container.MotorToMotorFamilies);
+            Assert.Empty(container.MotorToDriveTypes);
         }
     }
 }

@@ -176,13 +176,15 @@ namespace MotionDatabaseTools.Internal.FormatConverter
             };
 
             //Add MotorToDriveType mapping (this will only ever be one-off)
-            var driveTypeIds = cmfMotor.BasicData.DriveTypeIds.Split(',').ToList();
+            // An empty list, as written for a motor with no drive mappings, gives none.
+            var driveTypeIds = cmfMotor.BasicData.DriveTypeIds.IsNullOrEmpty() ? new List<string>() : cmfMotor.BasicData.DriveTypeIds.Split(',').ToList();
             // These are split independently and indexed by the drive ID position, so fewer major
             // or minor entries than IDs throws ArgumentOutOfRangeException.
             var driveFwMajors = cmfMotor.BasicData.DriveFwMajorRevs.Split(',').ToList();
             var driveFwMinors = cmfMotor.BasicData.DriveFwMinorRevs.Split(',').ToList();
 
-            var motorFamilies = cmfMotor.BasicData.MotorFamilies.Split(',').ToList();
+            // An empty family list, as written for a motor with no families, gives no families.
+            var motorFamilies = cmfMotor.BasicData.MotorFamilies.IsNullOrEmpty() ? new List<string>() : cmfMotor.BasicData.MotorFamilies.Split(',').ToList();
             var motorFamilyIds = cmfMotor.BasicData.MotorFamilyId.Split(',').ToList();
 
             // Families and IDs are matched by index; for example "Standard,Servo" with IDs "5"
