@@ -18,15 +18,14 @@ namespace MotionDatabaseTools.Internal.Utilities
         /// <returns>The object casted as T</returns>
         public static T Cast<T>(this object thisObject)
         {
-            // A null object fails the test and GetType in the message then throws
-            // NullReferenceException.
+            // A null object fails the test and is named "null" in the message.
             if (thisObject is T cast)
             {
                 return cast;
             }
             else
             {
-                string errorMessage = "Object was expected to be type \"" + typeof(T).Name + "\" but was not. Object is type \"" + thisObject.GetType().Name + "\".";
+                string errorMessage = "Object was expected to be type \"" + typeof(T).Name + "\" but was not. Object is type \"" + (thisObject?.GetType().Name ?? "null") + "\".";
                 throw new MotionDatabaseTools.Internal.Exceptions.CustomMotorFileImportToolException(errorMessage);
             }
         }
