@@ -309,9 +309,9 @@ namespace MotionDatabaseTools.Internal.MDB
 		{
 			if (MType.IsTrackBased((MotorTypeEnum)motor.MotorTypeID))
 			{
-				// Motor type 129 is looked up by MoverMotorID; the other track-based types use
+				// A mover is looked up by MoverMotorID; the other track-based type, a section, by
 				// SectionMotorID.
-				string fieldName = motor.MotorTypeID == 129 ? nameof(SectionMotorToMoverMotor.MoverMotorID) :
+				string fieldName = motor.MotorTypeID == (int)MotorTypeEnum.LINEAR_TRACK_MOVER ? nameof(SectionMotorToMoverMotor.MoverMotorID) :
 					nameof(SectionMotorToMoverMotor.SectionMotorID);
 
 				var motorSectionToMoversInDatabase = MDBObjectGetter.GetOneOrMoreWhereFieldIsValue(
