@@ -133,16 +133,16 @@ namespace MotionDatabaseTools.Internal.MDB
 						// The matched family's links whose drive type already exists for it are
 						// dropped so they are not inserted twice. Removal inside the loop is why
 						// the index counts down.
-						for (int motorFamilyToDriveType = motorContainer.MotorFamilyToDriveTypes.Count - 1;
-							motorFamilyToDriveType >= 0; motorFamilyToDriveType--)
+						for (int motorFamilyToDriveTypeIndex = motorContainer.MotorFamilyToDriveTypes.Count - 1;
+							motorFamilyToDriveTypeIndex >= 0; motorFamilyToDriveTypeIndex--)
 						{
 							foreach (MotorFamilyToDriveType motorFamilyToDriveTypeInDatabase in motorFamilyToDriveTypesInDatabase)
 							{
-								if (motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveType].MotorFamilyID == motorFamily.ID &&
-									motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveType].DriveTypeID ==
+								if (motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveTypeIndex].MotorFamilyID == motorFamily.ID &&
+									motorContainer.MotorFamilyToDriveTypes[motorFamilyToDriveTypeIndex].DriveTypeID ==
 									motorFamilyToDriveTypeInDatabase.DriveTypeID)
 								{
-									motorContainer.MotorFamilyToDriveTypes.RemoveAt(motorFamilyToDriveType);
+									motorContainer.MotorFamilyToDriveTypes.RemoveAt(motorFamilyToDriveTypeIndex);
 									break;
 								}
 							}
