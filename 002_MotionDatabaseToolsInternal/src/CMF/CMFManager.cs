@@ -47,33 +47,33 @@ namespace MotionDatabaseTools.Internal.CMF
                 throw new CustomMotorFileImportToolException($"{NODE_MOTORS} section is empty but should not be.");
             }
 
-            for (var mt = 0; mt < motorsNode.ChildNodes.Count; mt++)
+            for (var motorIndex = 0; motorIndex < motorsNode.ChildNodes.Count; motorIndex++)
             {
-                var motorTypeNode = motorsNode.ChildNodes[mt];
-                if (motorTypeNode.Name != NODE_MOTOR)
+                var motorNode = motorsNode.ChildNodes[motorIndex];
+                if (motorNode.Name != NODE_MOTOR)
                 {
-                    throw new CustomMotorFileImportToolException($"Unexpected node found. Expected {NODE_MOTOR} node but instead found {motorTypeNode.Name}");
+                    throw new CustomMotorFileImportToolException($"Unexpected node found. Expected {NODE_MOTOR} node but instead found {motorNode.Name}");
                 }
                 // Four sections are always required; the fifth is the optional Signature, so a
                 // count of 5 without one still passes here but fails no lookup.
-                if (motorTypeNode.ChildNodes.Count != 4 && motorTypeNode.ChildNodes.Count != 5)
+                if (motorNode.ChildNodes.Count != 4 && motorNode.ChildNodes.Count != 5)
                 {
                     throw new CustomMotorFileImportToolException($"Unexpected node count. Expected 4 or 5 nodes under parent {NODE_MOTOR}. " +
-                        $"Instead found {motorTypeNode.ChildNodes.Count}");
+                        $"Instead found {motorNode.ChildNodes.Count}");
                 }
 
-                var motorTypeData = CMFObjectBuilder.BuildObject(typeof(BasicData), motorTypeNode.ChildNodes.FindNodeWithName(nameof(BasicData)), customMotorFile.CmfFile.Version).Cast<BasicData>();
+                var basicData = CMFObjectBuilder.BuildObject(typeof(BasicData), motorNode.ChildNodes.FindNodeWithName(nameof(BasicData)), customMotorFile.CmfFile.Version).Cast<BasicData>();
                 // MotorType selects which type-specific section to read, so the type-specific node
                 // must be named after the class it returns.
-                var typedMotorData = MotorType.GetCMFType((MotorTypeEnum)motorTypeData.MotorType);
+                var typeSpecificType = MotorType.GetCMFType((MotorTypeEnum)basicData.MotorType);
 
                 var motor = new Motor()
                 {
-                    BasicData = motorTypeData,
-                    TypeSpecificData = CMFObjectBuilder.BuildObject(typedMotorData, motorTypeNode.ChildNodes.FindNodeWithName(typedMotorData.Name), customMotorFile.CmfFile.Version),
-                    FeedbackDevice = CMFObjectBuilder.BuildObject(typeof(FeedbackDevice), motorTypeNode.ChildNodes.FindNodeWithName(nameof(FeedbackDevice)), customMotorFile.CmfFile.Version).Cast<FeedbackDevice>(),
-                    Load = CMFObjectBuilder.BuildObject(typeof(Load), motorTypeNode.ChildNodes.FindNodeWithName(nameof(Load)), customMotorFile.CmfFile.Version).Cast<Load>(),
-                    Signature = cmfSigningEnabled ? GetSignature(customMotorFile, motorTypeNode) : null
+                    BasicData = basicData,
+                    TypeSpecificData = CMFObjectBuilder.BuildObject(typeSpecificType, motorNode.ChildNodes.FindNodeWithName(typeSpecificType.Name), customMotorFile.CmfFile.Version),
+                    FeedbackDevice = CMFObjectBuilder.BuildObject(typeof(FeedbackDevice), motorNode.ChildNodes.FindNodeWithName(nameof(FeedbackDevice)), customMotorFile.CmfFile.Version).Cast<FeedbackDevice>(),
+                    Load = CMFObjectBuilder.BuildObject(typeof(Load), motorNode.ChildNodes.FindNodeWithName(nameof(Load)), customMotorFile.CmfFile.Version).Cast<Load>(),
+                    Signature = cmfSigningEnabled ? GetSignature(customMotorFile, motorNode) : null
                 };
 
                 // With signing disabled every motor is accepted; with it enabled, a motor lacking
@@ -82,7 +82,7 @@ namespace MotionDatabaseTools.Internal.CMF
                 {
                     customMotorFile.Motors.Add(motor);
                 }
-                else if (!reportErrorCallback($"Failed to verify motor {motorTypeData.CatalogNumber}"))
+                else if (!reportErrorCallback($"Failed to verify motor {basicData.CatalogNumber}"))
                 {
                     return null;
                 }
