@@ -123,9 +123,9 @@ namespace MotionDatabaseTools.Internal.MDB
 			var parameters = new List<OleDbParameter>();
 			foreach (PropertyInfo propertyInfo in data.GetType().GetProperties())
 			{
-				// Properties for which IsPropertyForDatabaseVersion returns true, and skipped
-				// properties, are left out of the write.
-				if (propertyInfo.IsPropertyForDatabaseVersion(databaseVersion) ||
+				// Properties not for this database version, and skipped properties, are left out of
+				// the write.
+				if (propertyInfo.IsPropertyNotForDatabaseVersion(databaseVersion) ||
 					propertyInfo.IsPropertySkipped())
 					continue;
 

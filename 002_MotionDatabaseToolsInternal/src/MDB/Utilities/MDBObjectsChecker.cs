@@ -12,7 +12,7 @@ namespace MotionDatabaseTools.Internal.MDB.Utilities
 		/// Returns true only when a VersionRange attribute exists and the version falls outside it.
 		/// A property with no attribute returns false.
 		/// </summary>
-		public static bool IsPropertyForDatabaseVersion(this ICustomAttributeProvider attributeProvider, uint dbVersion)
+		public static bool IsPropertyNotForDatabaseVersion(this ICustomAttributeProvider attributeProvider, uint dbVersion)
 		{
 			var attribute = AttributeHelpers.GetAttributeOrNull<VersionRangeAttribute>(attributeProvider);
 			return attribute != null && !attribute.IsVersionInRange(dbVersion);
