@@ -56,12 +56,12 @@ namespace MotionDatabaseTools.Internal.MDB
 			{
 				var (propertyValues, parameters) = GetPropertiesAndParametersToWrite(data, databaseVersion);
 
-				string updateQuery = QueryBuilder.GetInsertQuery(
+				string insertQuery = QueryBuilder.GetInsertQuery(
 					data.GetType(), propertyValues);
 
 				// An insert must add exactly one row or it throws.
 				CheckNumberOfAffectedRows(db.QueryAndReturnNumberOfAffectedRows(
-					updateQuery, parameters), expectedRange: new InclusiveRange(1, 1));
+					insertQuery, parameters), expectedRange: new InclusiveRange(1, 1));
 			}
 		}
 
@@ -83,12 +83,12 @@ namespace MotionDatabaseTools.Internal.MDB
 				{
 					var (propertyValues, parameters) = GetPropertiesAndParametersToWrite(data, databaseVersion);
 
-					string updateQuery = QueryBuilder.GetInsertQuery(
+					string insertQuery = QueryBuilder.GetInsertQuery(
 						data.GetType(), propertyValues);
 
 					// The row count is returned but ignored, so a failed insert here goes
 					// unnoticed.
-					db.QueryAndReturnNumberOfAffectedRows(updateQuery, parameters);
+					db.QueryAndReturnNumberOfAffectedRows(insertQuery, parameters);
 				}
 			}
 		}
@@ -116,7 +116,7 @@ namespace MotionDatabaseTools.Internal.MDB
 		/// <param name="data">The object populated with the values to insert into the
 		/// database.</param>
 		/// <param name="databaseVersion">The major revision version of the database.</param>
-		private static (Dictionary<string, object> propertyValues, List<OleDbParameter> parametersAndParametersToWrite) 
+		private static (Dictionary<string, object> propertyValues, List<OleDbParameter> parameters) 
 			GetPropertiesAndParametersToWrite<T>(T data, uint databaseVersion)
 		{
 			var propertyValues = new Dictionary<string, object>();
