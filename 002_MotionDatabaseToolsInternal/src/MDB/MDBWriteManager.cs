@@ -103,7 +103,7 @@ namespace MotionDatabaseTools.Internal.MDB
                 if (!motor.SectionMotorToMoverMotors.IsNullOrEmpty())
                 {
                     DeleteSectionOrMoverMotorEntriesFromSectionToMoverMotorTable(motor.Motor);
-                    MDBObjectSetter.AddAndDoNotCheckResult(GetSectioToMoverMotors(motor, major, Database), major, Database);
+                    MDBObjectSetter.AddAndDoNotCheckResult(GetSectionToMoverMotors(motor, major, Database), major, Database);
                 }
 
                 if (FeatureFlags.GetFeatureFlagState("CMFSigning", false))
@@ -132,7 +132,7 @@ namespace MotionDatabaseTools.Internal.MDB
         /// Each stored row links one section motor to one mover motor; the current motor fills the
         /// side that matches its type.
         /// </summary>
-        private List<SectionMotorToMoverMotor> GetSectioToMoverMotors(MotorContainer motor ,uint databaseVersion, IDatabase db)
+        private List<SectionMotorToMoverMotor> GetSectionToMoverMotors(MotorContainer motor ,uint databaseVersion, IDatabase db)
         {
             List<SectionMotorToMoverMotor> outSectionMotorToMoverMotors = new List<SectionMotorToMoverMotor>();
 
