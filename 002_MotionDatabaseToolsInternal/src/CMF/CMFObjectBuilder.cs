@@ -44,10 +44,10 @@ namespace MotionDatabaseTools.Internal.CMF
 
                         var parser = GetParser(property);
 
-                        var valueF = parser(attribute.Value, property.PropertyType);
-                        ValidatePropertyValue(property, valueF);
+                        var parsedValue = parser(attribute.Value, property.PropertyType);
+                        ValidatePropertyValue(property, parsedValue);
 
-                        property.SetValue(obj, valueF);
+                        property.SetValue(obj, parsedValue);
                     }
                 }
             }
