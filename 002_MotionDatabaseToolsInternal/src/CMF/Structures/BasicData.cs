@@ -47,7 +47,7 @@ namespace MotionDatabaseTools.Internal.CMF.Structures
         [CMFOptional]
         public Double MtrMaxWindingTemp { get; set; }
         // 17 17 17 17
-        [CMFValidateMaxStringLength((UInt16)64)]
+        [CMFValidateMaxStringLength(64)]
         public String CatalogNumber { get; set; } = string.Empty;
 
         // 18 18

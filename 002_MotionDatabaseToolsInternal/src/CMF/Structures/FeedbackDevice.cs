@@ -9,7 +9,7 @@ namespace MotionDatabaseTools.Internal.CMF.Structures
     internal class FeedbackDevice
     {
         // 00
-        [CMFValidateMaxStringLength((UInt16)50)]
+        [CMFValidateMaxStringLength(50)]
         public String Name { get; set; } = string.Empty;
         // 01
         public Int32 FeedbackTypeID { get; set; }

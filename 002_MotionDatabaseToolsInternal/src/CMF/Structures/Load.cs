@@ -8,7 +8,7 @@ namespace MotionDatabaseTools.Internal.CMF.Structures
     internal class Load
     {
         // 00
-        [CMFValidateMaxStringLength((UInt16)50)]
+        [CMFValidateMaxStringLength(50)]
         public string Name { get; set; } = string.Empty;
         // 01
         public Int32 TransmissionInputRevs { get; set; }
