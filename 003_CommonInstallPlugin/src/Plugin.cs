@@ -22,8 +22,6 @@ namespace CommonInstallPlugin
             PluginCallback = pCallback;
             PluginProduct = pProduct;
 
-            bool bResult = true;
-
             // Work runs only in the pre-install stage; every other stage returns true without
             // touching the store.
             if (pStage.IsStage_PreInstall())
@@ -36,7 +34,7 @@ namespace CommonInstallPlugin
                 WriteToLog("PreInstall stage ends.");
             }
 
-            return bResult;
+            return true;
         }
 
         /// <summary>

@@ -22,8 +22,6 @@ namespace CommonInstallPlugin
 
         public bool EnsureRACertInstalledInRoot(string certPath)
         {
-            bool bResult = false;
-
             // Opening LocalMachine Root for writing needs administrator rights; a failure here
             // throws before any file is read.
             oStore.Open(OpenFlags.ReadWrite);
@@ -58,9 +56,7 @@ namespace CommonInstallPlugin
   
 
             // Returns true even when individual certificates failed.
-            bResult = true;
-
-            return bResult;
+            return true;
         }
 
         private string GetPackagePath(string path)
