@@ -1,5 +1,5 @@
 -- Stand-in for the Motion Database (an Access .mdb file): its schema for SQLite, one table per
--- class in 002_MotionDatabaseToolsInternal/src/MDB/Structures. Autonumber keys are INTEGER PRIMARY
+-- class in MotionDatabaseTools/src/MDB/Structures. Autonumber keys are INTEGER PRIMARY
 -- KEY, and the columns matched by name compare without regard to case, as Access does.
 
 CREATE TABLE DatabaseInfo (MajorRev INTEGER PRIMARY KEY, MinorRev INTEGER, HasBeenModified INTEGER);
